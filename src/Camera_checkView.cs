@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Camera_checkView : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace TORVARIO
+{
+	public class GameObjectHide: MonoBehaviour 
+	{
+		public GameObjectHide(){}
+
+
+		public void onHide(){
+			gameObject.SetActive (false);
+		}
+
+
+	}
+	
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using TORVARIO;
+
+namespace TORVARIO
+{
+	/// <summary>
+	/// Removes itself and continues the move, then starts the child level.
+	/// </summary>
+	public class Prop_levelbegin_child : Prop_PlayerTriggerMoveBase {
+		public override void onPlayerTrigger()
+		{
+			base.onPlayerTrigger();
+			EventManager.TriggerEvent(LevelEvent.LEVEL_BEGIN_CHILD);
+		}
+	}
+}
