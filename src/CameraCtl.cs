@@ -1,4 +1,3 @@
-using qy;
 using UnityEngine;
 
 namespace TORVARIO

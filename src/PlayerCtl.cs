@@ -155,7 +155,7 @@ namespace TORVARIO
             EventManager.StartListening(LevelEvent.LEVEL_BEGIN, onLevelBegin);
             EventManager.StartListening(LevelEvent.LEVEL_BEGIN_CHILD, onLevelBegin);
 
-            EventManager.StartListening(LevelEvent.INITCOMPLETE, new UnityAction<object>(onInitComplete));
+            EventManager.StartListening_1(LevelEvent.INITCOMPLETE, new UnityAction<object>(onInitComplete));
 
 
             EventManager.StartListening(LevelEvent.LEVEL_PASS, onLevelpass);
@@ -173,7 +173,7 @@ namespace TORVARIO
             EventManager.StopListening(LevelEvent.LEVEL_BEGIN_CHILD, onLevelBegin);
             // A new delegate for the same method compares equal, so this removes the listener
             // added in Start.
-            EventManager.StopListening(LevelEvent.INITCOMPLETE, new UnityAction<object>(onInitComplete));
+            EventManager.StopListening_1(LevelEvent.INITCOMPLETE, new UnityAction<object>(onInitComplete));
             EventManager.StopListening(LevelEvent.LEVEL_PASS, onLevelpass);
             EventManager.StopListening(LevelEvent.LEVEL_PASS_gochild, onLevelPass_gochild);
             EventManager.StopListening(LevelEvent.LEVEL_END_CHILD, onLevelend_child);

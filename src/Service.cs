@@ -127,7 +127,7 @@ namespace TORVARIO
 								// Unseen items get a copy of their structure template; cloning
 								// stops items sharing one token. The new entry is only written to
 								// disk on the next save.
-								u = userdatastructure [itemdata ["iduserdatastructure"].ToString ()] ["structure"].CloneToken ();
+								u = userdatastructure [itemdata ["iduserdatastructure"].ToString ()] ["structure"].DeepClone ();
 								useritemdata [iditem] = u;
 			
 						}

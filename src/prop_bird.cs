@@ -39,12 +39,12 @@ namespace TORVARIO
                 (1 << LayerMask.NameToLayer("layer_damage"));
 
             EventManager.StartListening(LevelEvent.CanActionCHANGE, onColorChange);
-            EventManager.StartListening<object>(LevelEvent.INITCOMPLETE, init);
+            EventManager.StartListening_1(LevelEvent.INITCOMPLETE, init);
         }
         private void OnDestroy()
         {
             EventManager.StopListening(LevelEvent.CanActionCHANGE, onColorChange);
-            EventManager.StopListening<object>(LevelEvent.INITCOMPLETE, init);
+            EventManager.StopListening_1(LevelEvent.INITCOMPLETE, init);
         }
         /// <summary>
         /// Patrol ends are computed only after the level finishes initialising, so the walls they
@@ -145,7 +145,7 @@ namespace TORVARIO
             // isMove ends the patrol loop; listeners are removed here as well as in OnDestroy.
             isMove = false;
             EventManager.StopListening(LevelEvent.CanActionCHANGE, onColorChange);
-            EventManager.StopListening<object>(LevelEvent.INITCOMPLETE, init);
+            EventManager.StopListening_1(LevelEvent.INITCOMPLETE, init);
             Destroy(gameObject);
         }
 	}
