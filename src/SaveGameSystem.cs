@@ -21,6 +21,7 @@ namespace TORVARIO
 				public static bool isinit;
 
 				static string _recordID_user;
+				static string _recordID_user_path;
 
 				static string path_save {
 						get {
@@ -42,12 +43,15 @@ namespace TORVARIO
 				}
 
 				/// <summary>
-				/// Made once on this device and kept in a small file beside the records.
+				/// Made once on this device and kept in a small file beside the records; read
+				/// again when persistentDataPath changes.
 				/// </summary>
 				public static string getRecordID_user ()
 				{
-						if (_recordID_user == null) {
-								string path = Path.Combine (path_save, filename_userid);
+						string path = Path.Combine (path_save, filename_userid);
+						if (_recordID_user == null || _recordID_user_path != path) {
+								_recordID_user = null;
+								_recordID_user_path = path;
 								if (File.Exists (path)) {
 										_recordID_user = File.ReadAllText (path).Trim ();
 								}
