@@ -40,6 +40,15 @@ namespace HedgehogTeam.EasyTouch
             if (handler != null) handler(gesture);
         }
 
+        /// <summary>Drops every handler (a new start, after EngineHost.Reset, begins with none).</summary>
+        public static void ClearHandlers()
+        {
+            On_TouchStart = null;
+            On_Swipe = null;
+            On_SwipeEnd = null;
+            On_DoubleTap = null;
+        }
+
         public static void RaiseDoubleTap(Gesture gesture)
         {
             var handler = On_DoubleTap;

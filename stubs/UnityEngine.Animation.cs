@@ -84,7 +84,9 @@ namespace UnityEngine
 			State s = Find(stateName);
 			if (s == current && float.IsNegativeInfinity(normalizedTime)) return;
 			current = s;
-			time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			// A clip that does not loop holds its last frame past its end: a run started beyond it
+			// starts from its end (and does not cross the events there).
+			time = float.IsNegativeInfinity(normalizedTime) ? 0f : s.loop ? normalizedTime : Math.Max(0f, Math.Min(1f, normalizedTime));
 			justStarted = true;
 		}
 

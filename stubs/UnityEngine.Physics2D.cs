@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's 2D physics, kept plain: axis-aligned box colliders, ray and box casts by
 // layer mask (nearest first; a ray that starts inside a box hits it at distance 0), and trigger and
-// collision enter/exit messages when two colliders start or stop overlapping and one has a Rigidbody2D.
+// collision enter/exit messages when two colliders start or stop overlapping and one has a Rigidbody2D,
+// unless the layer collision matrix ignores their layers.
 // No forces and no solver: scripts move their objects themselves.
 using System;
 using System.Collections.Generic;
@@ -88,6 +89,19 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		static readonly HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
+		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+
+		/// <summary>The layer collision matrix of the project settings: ignored pairs get no contact
+		/// messages (casts, which take their own layer mask, are unaffected).</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2));
+			else ignoredLayers.Remove(LayerPair(layer1, layer2));
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(LayerPair(layer1, layer2)); }
+
+		static int LayerPair(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
 
 		static IEnumerable<Collider2D> Colliders(int layerMask)
 		{
@@ -165,6 +179,7 @@ namespace UnityEngine
 					Collider2D a = all[i], b = all[j];
 					Rigidbody2D ra = a.Body, rb = b.Body;
 					if ((ra == null && rb == null) || ra == rb) continue;
+					if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					if (Overlap(a.bounds, b.bounds)) now.Add(a.GetHashCode() < b.GetHashCode() ? Tuple.Create(a, b) : Tuple.Create(b, a));
 				}
 			foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Send(p, "Enter");

@@ -137,6 +137,8 @@ namespace UnityEngine
 				{
 					var r = c as Renderer;
 					if (r == null || r.destroyed) continue;
+					// A new object is first drawn once its scripts have started (they colour it in Start).
+					if (go.activeInHierarchy && go.components.Any(x => x is MonoBehaviour && !x.started && ((MonoBehaviour)x).isActiveAndEnabled)) continue;
 					bool now = go.activeInHierarchy && r.enabled && Camera.InView(r.RenderBounds);
 					if (now == r.visible) continue;
 					r.visible = now;

@@ -480,6 +480,12 @@ namespace UnityEngine
 
 		internal static int NextSerial() { return ++serial; }
 
+		/// <summary>The root objects of every loaded scene, oldest first.</summary>
+		public static GameObject[] Roots()
+		{
+			return SceneObjects().Where(g => g.transform.parent == null).ToArray();
+		}
+
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
 			allObjects.RemoveAll(g => g.destroyed);
@@ -506,6 +512,9 @@ namespace UnityEngine
 		}
 
 		public static void RegisterResource(string path, Object asset) { Resources.registered[path] = asset; }
+
+		/// <summary>Sets a layer's index in the layer table (the project's tag and layer settings).</summary>
+		public static void SetLayer(string name, int index) { LayerMask.layers[name] = index; }
 
 		/// <summary>Registers the builder of a scene; a name ending in * serves every scene it starts.</summary>
 		public static void RegisterScene(string name, Action<string> build)
