@@ -11,6 +11,7 @@
 //  row 17  # s . . . . . . . . . . . . . #
 //  row 16  # b . . . . . . . . . . . . . #    b  score booster  (player_props)
 //  row 14  # D . . . . . . . . . . . . . #    D  Prop_door
+//  row 13  # . . c . . . . . . . . . . . #       (off every path: only the magnet reaches it)
 //  row 12  # m . . . . . . . . . . . . . #    m  magnet         (player_props)
 //  row 11  # f . . . . . . . . . . . . . #    f  Prop_freeze    (player_props)
 //  row 10  # . . . . . . # # . . . . . . #
@@ -20,7 +21,8 @@
 //  row  2  # B B B B B B B B B B B B B B #    B  Prop_levelbegin (one trigger across the row)
 //  row  1  # . . . . . . I . . . . . . . #    I  prop_playerInitPos
 //  row  0  # # # # # # # # . # # # # # # #    entry gap below column 8
-//          s Prop_ScorePoint, c Prop_coin; the eight autowall strips start just outside the corners.
+//          s Prop_ScorePoint, c Prop_coin; rows not drawn are empty; the eight autowall strips start
+//          just outside the room's corners.
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using TORVARIO;
@@ -126,7 +128,7 @@ namespace Example
 
 			Trigger<Prop_levelbegin>("Prop_levelbegin", r, 1, 2, Columns - 2);
 			Trigger<Prop_levelpass>("Prop_levelpass", r, 8, 19, 1);
-			Prop_door door = Solid<Prop_door>("Prop_door", r, 1, 14, LayerMask.NameToLayer("layer_door"));
+			Prop_door door = Block<Prop_door>("Prop_door", r, 1, 14, LayerMask.NameToLayer("layer_door"));
 			door.dashedCollisionEffect = dashed;
 			Hazard(r, 13, 9);
 
@@ -135,11 +137,12 @@ namespace Example
 				Pickup("Prop_ScorePoint", points, Centre(p[0], p[1]));
 			Pickup("Prop_coin", points, Centre(2, 9));
 			Pickup("Prop_coin", points, Centre(4, 18));
+			Pickup("Prop_coin", points, Centre(3, 13));
 
+			// The power-ups, shown or hidden together by GameCtl's roll; on the default layer, out of the magnet's reach.
 			GameObject props = Build.Obj("player_props", r);
 			props.tag = "player_props";
-			Build.Obj<Prop_freeze>("prop_freeze", props.transform);
-			Place(props.transform.GetChild(0).gameObject, Centre(1, 11));
+			Place(Build.Obj<Prop_freeze>("prop_freeze", props.transform).gameObject, Centre(1, 11));
 			Pickup("prop_Magnet", props.transform, Centre(1, 12)).layer = 0;
 			Pickup("prop_scorebooster", props.transform, Centre(1, 16)).layer = 0;
 			return root;
@@ -189,6 +192,7 @@ namespace Example
 			sprite.AddComponent<Prop_autowall>();
 		}
 
+		/// <summary>A trigger a row of tiles wide that the player's body sets off as it passes.</summary>
 		static T Trigger<T>(string name, Transform parent, int column, int row, int columns) where T : Component
 		{
 			GameObject go = Build.Obj(name, parent);
@@ -197,7 +201,8 @@ namespace Example
 			return go.AddComponent<T>();
 		}
 
-		static T Solid<T>(string name, Transform parent, int column, int row, int layer) where T : Component
+		/// <summary>A one-tile prop on a layer that stops a slide (the player's look-ahead sets it off).</summary>
+		static T Block<T>(string name, Transform parent, int column, int row, int layer) where T : Component
 		{
 			T c = Trigger<T>(name, parent, column, row, 1);
 			c.gameObject.layer = layer;
@@ -208,7 +213,7 @@ namespace Example
 		/// <summary>The placeholder's one hazard: an explosion tile on layer_damage that kills on touch.</summary>
 		static void Hazard(Transform parent, int column, int row)
 		{
-			Prop_Explosion p = Solid<Prop_Explosion>("Prop_Explosion", parent, column, row, LayerMask.NameToLayer("layer_damage"));
+			Prop_Explosion p = Block<Prop_Explosion>("Prop_Explosion", parent, column, row, LayerMask.NameToLayer("layer_damage"));
 			Animator a = p.gameObject.AddComponent<Animator>();
 			a.AddState("prop_explosion", 2f, true).Event(0.5f, "onExplosion").Event(0.9f, "onExplosionComplete");
 			a.AddState("freez", 1f, true);

@@ -66,9 +66,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool InView(Bounds b)
+		internal static bool InView(Bounds b) { return InView(b, main); }
+
+		internal static bool InView(Bounds b, Camera cam)
 		{
-			Camera cam = main;
 			if (cam == null) return false;
 			Rect v = cam.ViewRect;
 			return b.max.x >= v.x && b.min.x <= v.x + v.width && b.max.y >= v.y && b.min.y <= v.y + v.height;
@@ -131,6 +132,7 @@ namespace UnityEngine
 
 		internal static void StepVisibility()
 		{
+			Camera cam = Camera.main;
 			foreach (GameObject go in EngineHost.SceneObjects())
 			{
 				foreach (Component c in go.components.ToArray())
@@ -139,7 +141,7 @@ namespace UnityEngine
 					if (r == null || r.destroyed) continue;
 					// A new object is first drawn once its scripts have started (they colour it in Start).
 					if (go.activeInHierarchy && go.components.Any(x => x is MonoBehaviour && !x.started && ((MonoBehaviour)x).isActiveAndEnabled)) continue;
-					bool now = go.activeInHierarchy && r.enabled && Camera.InView(r.RenderBounds);
+					bool now = go.activeInHierarchy && r.enabled && Camera.InView(r.RenderBounds, cam);
 					if (now == r.visible) continue;
 					r.visible = now;
 					if (go.activeInHierarchy) go.SendMessageInternal(now ? "OnBecameVisible" : "OnBecameInvisible", null);
