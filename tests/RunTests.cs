@@ -13,9 +13,10 @@ public abstract class RunTestBase : IDisposable
 	readonly TextWriter console = Console.Out, errors = Console.Error;
 	protected readonly StringWriter output = new StringWriter();
 
-	protected RunTestBase()
+	protected RunTestBase(string ntpServer = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+		Environment.SetEnvironmentVariable("NTP_SERVER", ntpServer);
 		SaveGameSystem.isinit = false;
 		Console.SetOut(output);
 		Console.SetError(output);
@@ -28,6 +29,7 @@ public abstract class RunTestBase : IDisposable
 		Console.SetError(errors);
 		EngineHost.Reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+		Environment.SetEnvironmentVariable("NTP_SERVER", null);
 		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 	}
 
