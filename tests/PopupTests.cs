@@ -10,55 +10,11 @@ using Xunit;
 
 /// <summary>The menu's popups run from the start with typed commands: jobs 6, 7, 10, 11, 12, and
 /// opening and closing each popup.</summary>
-public class PopupTests
+public class PopupTests : RunTestBase
 {
 	const string Shop = "UI/popwindow/pop_shop/";
 	const string PowerUps = Shop + "pop_powerups/items/";
 	const string Chars = Shop + "pop_character/characters/character_";
-
-	/// <summary>A start in its own data folder, at the menu, its printed lines captured.</summary>
-	sealed class Session : IDisposable
-	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "popup_test_" + Guid.NewGuid().ToString("N"));
-		readonly TextWriter oldOut = Console.Out;
-		readonly StringWriter output = new StringWriter();
-
-		public Session()
-		{
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-			Environment.SetEnvironmentVariable("NTP_SERVER", null);
-			Console.SetOut(output);
-			Boot();
-		}
-
-		/// <summary>Starts the game and taps through to the menu.</summary>
-		public void Boot()
-		{
-			Program.Boot();
-			Run("tap", "wait 2");
-		}
-
-		public string Run(params string[] lines)
-		{
-			return Capture(() => { foreach (string line in lines) Program.Execute(line); });
-		}
-
-		/// <summary>What the action printed.</summary>
-		public string Capture(Action action)
-		{
-			int from = output.ToString().Length;
-			action();
-			return output.ToString().Substring(from);
-		}
-
-		public void Dispose()
-		{
-			EngineHost.Reset();
-			Console.SetOut(oldOut);
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-			try { Directory.Delete(dir, true); } catch (IOException) { }
-		}
-	}
 
 	static T Get<T>(string path) { return Build.Find(path).GetComponent<T>(); }
 
@@ -71,207 +27,196 @@ public class PopupTests
 	[Fact]
 	public void Job6_PowerUpShop_BuysShieldsUpgrades_TooFewCoinsOpensCoins_MaxedOnlyFails()
 	{
-		using (var s = new Session())
-		{
-			Coins(1000);
-			string o = s.Run("click UI/Menu/shop", "click " + Shop + "shop/powerups",
-				"click " + PowerUps + "shield_2001", "click " + PowerUps + "freeze_2011",
-				"show UI/HUD/shields", "show " + Shop + "coins", "show " + PowerUps + "freeze_2011/price");
-			Assert.Contains("UI/HUD/shields = 1", o);
-			Assert.Contains(Shop + "coins = 600", o);                     // 100 for the shield, 300 for freeze level 2
-			Assert.Contains(PowerUps + "freeze_2011/price = 600", o);     // level 2 to 3: 400 x 1.5
-			Assert.Equal(0.2f, Get<Image>(PowerUps + "freeze_2011/progressbar").fillAmount, 3);
+		Menu();
+		Coins(1000);
+		string o = Run("click UI/Menu/shop", "click " + Shop + "shop/powerups",
+			"click " + PowerUps + "shield_2001", "click " + PowerUps + "freeze_2011",
+			"show UI/HUD/shields", "show " + Shop + "coins", "show " + PowerUps + "freeze_2011/price");
+		Assert.Contains("UI/HUD/shields = 1", o);
+		Assert.Contains(Shop + "coins = 600", o);                     // 100 for the shield, 300 for freeze level 2
+		Assert.Contains(PowerUps + "freeze_2011/price = 600", o);     // level 2 to 3: 400 x 1.5
+		Assert.Equal(0.2f, Get<Image>(PowerUps + "freeze_2011/progressbar").fillAmount, 3);
 
-			// The booster takes 400; freeze then costs 600 of the 200 left: the coin panel opens.
-			o = s.Run("click " + PowerUps + "booster_2041", "click " + PowerUps + "freeze_2011",
-				"show " + Shop + "pop_resources", "show " + Shop + "pop_powerups", "show " + Shop + "coins");
-			Assert.Contains(Shop + "pop_resources: active", o);
-			Assert.Contains(Shop + "pop_powerups: hidden", o);
-			Assert.Contains(Shop + "coins = 200", o);
+		// The booster takes 400; freeze then costs 600 of the 200 left: the coin panel opens.
+		o = Run("click " + PowerUps + "booster_2041", "click " + PowerUps + "freeze_2011",
+			"show " + Shop + "pop_resources", "show " + Shop + "pop_powerups", "show " + Shop + "coins");
+		Assert.Contains(Shop + "pop_resources: active", o);
+		Assert.Contains(Shop + "pop_powerups: hidden", o);
+		Assert.Contains(Shop + "coins = 200", o);
 
-			// Magnet through its nine upgrades (200 + 400 + ... + 18000 = 40700 coins) to level 10, then once more.
-			Coins(40500);
-			s.Run("click " + Shop + "pop_resources/back", "click " + Shop + "shop/powerups");
-			for (int i = 0; i < 9; i++) s.Run("click " + PowerUps + "magnet_2031");
-			o = s.Run("show " + PowerUps + "magnet_2031/price", "show " + Shop + "coins", "wait 1",
-				"click " + PowerUps + "magnet_2031", "show " + Shop + "pop_resources", "show " + Shop + "pop_powerups");
-			Assert.Contains(PowerUps + "magnet_2031/price = --", o);
-			Assert.Contains(Shop + "coins = 0", o);
-			Assert.Contains(Shop + "pop_resources: hidden", o);
-			Assert.Contains(Shop + "pop_powerups: active", o);
-			Assert.True(Get<AudioSource>(Shop + "pop_powerups/fail").isPlaying);
-			Assert.False(Get<AudioSource>(Shop + "pop_powerups/buy").isPlaying);
-			Assert.Equal(10, GameCtl.instance.dataCtl.getIditemLevel("2031"));
-		}
+		// Magnet through its nine upgrades (200 + 400 + ... + 18000 = 40700 coins) to level 10, then once more.
+		Coins(40500);
+		Run("click " + Shop + "pop_resources/back", "click " + Shop + "shop/powerups");
+		for (int i = 0; i < 9; i++) Run("click " + PowerUps + "magnet_2031");
+		o = Run("show " + PowerUps + "magnet_2031/price", "show " + Shop + "coins", "wait 1",
+			"click " + PowerUps + "magnet_2031", "show " + Shop + "pop_resources", "show " + Shop + "pop_powerups");
+		Assert.Contains(PowerUps + "magnet_2031/price = --", o);
+		Assert.Contains(Shop + "coins = 0", o);
+		Assert.Contains(Shop + "pop_resources: hidden", o);
+		Assert.Contains(Shop + "pop_powerups: active", o);
+		Assert.True(Get<AudioSource>(Shop + "pop_powerups/fail").isPlaying);
+		Assert.False(Get<AudioSource>(Shop + "pop_powerups/buy").isPlaying);
+		Assert.Equal(10, GameCtl.instance.dataCtl.getIditemLevel("2031"));
 	}
 
 	[Fact]
 	public void Job7_Characters_LockedBuyableOwnedSelected()
 	{
-		using (var s = new Session())
-		{
-			string o = s.Run("click UI/Menu/shop", "click " + Shop + "shop/characters",
-				"show " + Chars + "1001/text", "show " + Chars + "1002/text", "show " + Chars + "1004/text",
-				"click " + Chars + "1002", "click " + Shop + "pop_character/close");
-			Assert.Contains(Chars + "1001/text = Selected", o);
-			Assert.Contains(Chars + "1002/text = Unlocks at\nlevel 2", o);
-			Assert.Contains(Chars + "1004/text = Prize wheel", o);
-			Assert.Contains("click " + Chars + "1002: not interactable", o);
+		Menu();
+		string o = Run("click UI/Menu/shop", "click " + Shop + "shop/characters",
+			"show " + Chars + "1001/text", "show " + Chars + "1002/text", "show " + Chars + "1004/text",
+			"click " + Chars + "1002", "click " + Shop + "pop_character/close");
+		Assert.Contains(Chars + "1001/text = Selected", o);
+		Assert.Contains(Chars + "1002/text = Unlocks at\nlevel 2", o);
+		Assert.Contains(Chars + "1004/text = Prize wheel", o);
+		Assert.Contains("click " + Chars + "1002: not interactable", o);
 
-			// Level 2 unlocks it: buyable for 1000; without the coins the coin panel opens.
-			ItemDataCtl.instance.getItemDataFormIditem("11").changeCurrent_num_user(1);
-			o = s.Run("click UI/Menu/shop", "click " + Shop + "shop/characters",
-				"show " + Chars + "1002/text", "show " + Chars + "1002/value", "click " + Chars + "1002",
-				"show " + Shop + "pop_resources");
-			Assert.Contains(Chars + "1002/text = Buy", o);
-			Assert.Contains(Chars + "1002/value = 1000", o);
-			Assert.Contains(Shop + "pop_resources: active", o);
+		// Level 2 unlocks it: buyable for 1000; without the coins the coin panel opens.
+		ItemDataCtl.instance.getItemDataFormIditem("11").changeCurrent_num_user(1);
+		o = Run("click UI/Menu/shop", "click " + Shop + "shop/characters",
+			"show " + Chars + "1002/text", "show " + Chars + "1002/value", "click " + Chars + "1002",
+			"show " + Shop + "pop_resources");
+		Assert.Contains(Chars + "1002/text = Buy", o);
+		Assert.Contains(Chars + "1002/value = 1000", o);
+		Assert.Contains(Shop + "pop_resources: active", o);
 
-			// Bought and selected; the first one is now owned; selecting it again.
-			Coins(1000);
-			o = s.Run("click " + Shop + "pop_resources/back", "click " + Shop + "shop/characters", "click " + Chars + "1002",
-				"show " + Chars + "1002/text", "show " + Chars + "1001/text", "show UI/HUD/coins");
-			Assert.Contains(Chars + "1002/text = Selected\n", o);
-			Assert.Contains(Chars + "1001/text = Select\n", o);
-			Assert.Contains("UI/HUD/coins = 0\n", o);
-			o = s.Run("click " + Chars + "1001", "show " + Chars + "1001/text", "show " + Chars + "1002/text");
-			Assert.Contains(Chars + "1001/text = Selected\n", o);
-			Assert.Contains(Chars + "1002/text = Select\n", o);
-			Assert.Equal("1001", GameCtl.instance.dataCtl.getIditem_currentCharacter());
-		}
+		// Bought and selected; the first one is now owned; selecting it again.
+		Coins(1000);
+		o = Run("click " + Shop + "pop_resources/back", "click " + Shop + "shop/characters", "click " + Chars + "1002",
+			"show " + Chars + "1002/text", "show " + Chars + "1001/text", "show UI/HUD/coins");
+		Assert.Contains(Chars + "1002/text = Selected\n", o);
+		Assert.Contains(Chars + "1001/text = Select\n", o);
+		Assert.Contains("UI/HUD/coins = 0\n", o);
+		o = Run("click " + Chars + "1001", "show " + Chars + "1001/text", "show " + Chars + "1002/text");
+		Assert.Contains(Chars + "1001/text = Selected\n", o);
+		Assert.Contains(Chars + "1002/text = Select\n", o);
+		Assert.Equal("1001", GameCtl.instance.dataCtl.getIditem_currentCharacter());
 	}
 
 	[Fact]
 	public void Job10_Store_UnpaidPurchaseGrantsNothingAndTheBuyingWindowCloses_RestoreAnswers()
 	{
-		using (var s = new Session())
-		{
-			string o = s.Run("click UI/Menu/coins", "click " + Shop + "pop_resources/products/coins_301",
-				"show UI/popwindow/pop_shop_buying", "show UI/HUD/coins",
-				"click " + Shop + "pop_resources/products/removeads_201", "show UI/popwindow/pop_shop_buying");
-			Assert.Contains("AndroidInAppPurchaseManager.Purchase " + Options.getIAPProductId("301"), o);
-			Assert.Contains("AndroidInAppPurchaseManager.Purchase " + Options.getIAPProductId("201"), o);
-			Assert.Contains("Purchased Responce: 3 Billing unavailable", o);
-			Assert.DoesNotContain("pop_shop_buying: active", o);
-			Assert.Contains("UI/HUD/coins = 0", o);
-			Assert.False(ItemDataCtl.instance.getIsToggle("201"));
+		Menu();
+		string o = Run("click UI/Menu/coins", "click " + Shop + "pop_resources/products/coins_301",
+			"show UI/popwindow/pop_shop_buying", "show UI/HUD/coins",
+			"click " + Shop + "pop_resources/products/removeads_201", "show UI/popwindow/pop_shop_buying");
+		Assert.Contains("AndroidInAppPurchaseManager.Purchase " + Options.getIAPProductId("301"), o);
+		Assert.Contains("AndroidInAppPurchaseManager.Purchase " + Options.getIAPProductId("201"), o);
+		Assert.Contains("Purchased Responce: 3 Billing unavailable", o);
+		Assert.DoesNotContain("pop_shop_buying: active", o);
+		Assert.Contains("UI/HUD/coins = 0", o);
+		Assert.False(ItemDataCtl.instance.getIsToggle("201"));
 
-			o = s.Run("click " + Shop + "pop_resources/restore", "wait 5");
-			Assert.Contains("AndroidMessage.Create error", o);
-		}
+		o = Run("click " + Shop + "pop_resources/restore", "wait 5");
+		Assert.Contains("AndroidMessage.Create error", o);
 	}
 
 	[Fact]
 	public void Job11_FreeCoins_AFinishedAdGrants300_AFailedOneHidesTheButton()
 	{
-		using (var s = new Session())
+		Menu();
+		try
 		{
-			try
-			{
-				// An ad can be watched once a revive panel has offered one (the game's own count, item 26).
-				GameCtl.instance.dataCtl.onItemAdd_ads(1);
-				string o = s.Run("show UI/Menu/freecoins", "click UI/Menu/freecoins", "show UI/HUD/coins", "show UI/Menu/freecoins");
-				Assert.Contains("UI/Menu/freecoins: active", o);
-				Assert.Contains("The ad was successfully shown.", o);
-				Assert.Contains("UI/HUD/coins = 300", o);
+			// An ad can be watched once a revive panel has offered one (the game's own count, item 26).
+			GameCtl.instance.dataCtl.onItemAdd_ads(1);
+			string o = Run("show UI/Menu/freecoins", "click UI/Menu/freecoins", "show UI/HUD/coins", "show UI/Menu/freecoins");
+			Assert.Contains("UI/Menu/freecoins: active", o);
+			Assert.Contains("The ad was successfully shown.", o);
+			Assert.Contains("UI/HUD/coins = 300", o);
 
-				GameCtl.instance.dataCtl.onItemAdd_ads(1);
-				Advertisement.TestShowResult = ShowResult.Failed;
-				o = s.Run("click UI/Menu/freecoins", "show UI/Menu/freecoins", "show UI/HUD/coins");
-				Assert.Contains("UI/Menu/freecoins: hidden", o);
-				Assert.Contains("UI/HUD/coins = 300", o);
-			}
-			finally { Advertisement.TestShowResult = ShowResult.Finished; }
+			GameCtl.instance.dataCtl.onItemAdd_ads(1);
+			Advertisement.TestShowResult = ShowResult.Failed;
+			o = Run("click UI/Menu/freecoins", "show UI/Menu/freecoins", "show UI/HUD/coins");
+			Assert.Contains("UI/Menu/freecoins: hidden", o);
+			Assert.Contains("UI/HUD/coins = 300", o);
 		}
+		finally { Advertisement.TestShowResult = ShowResult.Finished; }
 	}
 
 	[Fact]
 	public void Job12_SettingsTogglesFlip_TakeEffect_AndAreSaved()
 	{
 		const string Set = "UI/popwindow/pop_set/";
-		using (var s = new Session())
-		{
-			AudioMixer music = Get<UI_SoundSet>(Set + "music").audioMixer, sound = Get<UI_SoundSet>(Set + "sound").audioMixer;
-			Behaviour blend = Get<BlendModes.BlendModeEffect>("UI/blendModeEffect");
-			float v;
-			Assert.True(music.GetFloat("volume", out v) && v == 0);
-			Assert.True(blend.enabled);
+		Menu();
+		AudioMixer music = Get<UI_SoundSet>(Set + "music").audioMixer, sound = Get<UI_SoundSet>(Set + "sound").audioMixer;
+		Behaviour blend = Get<BlendModes.BlendModeEffect>("UI/blendModeEffect");
+		float v;
+		Assert.True(music.GetFloat("volume", out v) && v == 0);
+		Assert.True(blend.enabled);
 
-			s.Run("click UI/Menu/settings", "click " + Set + "music", "click " + Set + "sound", "click " + Set + "quality", "click " + Set + "rec");
-			Assert.True(music.GetFloat("volume", out v) && v == -80);
-			Assert.True(sound.GetFloat("volume", out v) && v == -80);
-			Assert.False(blend.enabled);
-			Assert.True(Get<Image>(Set + "music/stop").enabled);
-			Assert.DoesNotContain("Everyplay.StartRecording", s.Capture(() => EveryplayCtl.instance.StartRecording()));
-			s.Run("click " + Set + "close");
+		Run("click UI/Menu/settings", "click " + Set + "music", "click " + Set + "sound", "click " + Set + "quality", "click " + Set + "rec");
+		Assert.True(music.GetFloat("volume", out v) && v == -80);
+		Assert.True(sound.GetFloat("volume", out v) && v == -80);
+		Assert.False(blend.enabled);
+		Assert.True(Get<Image>(Set + "music/stop").enabled);
+		Assert.DoesNotContain("Everyplay.StartRecording", Capture(() => EveryplayCtl.instance.StartRecording()));
+		Run("click " + Set + "close");
 
-			// A new start reads them back: still off.
-			s.Boot();
-			music = Get<UI_SoundSet>(Set + "music").audioMixer;
-			Assert.True(music.GetFloat("volume", out v) && v == -80);
-			Assert.False(Get<BlendModes.BlendModeEffect>("UI/blendModeEffect").enabled);
-			s.Run("click UI/Menu/settings", "click " + Set + "music", "click " + Set + "rec");
-			Assert.True(music.GetFloat("volume", out v) && v == 0);
-			Assert.False(Get<Image>(Set + "music/stop").enabled);
-			Assert.Contains("Everyplay.StartRecording", s.Capture(() => EveryplayCtl.instance.StartRecording()));
-		}
+		// A new start reads them back: still off.
+		Program.Boot();
+		Menu();
+		music = Get<UI_SoundSet>(Set + "music").audioMixer;
+		Assert.True(music.GetFloat("volume", out v) && v == -80);
+		Assert.False(Get<BlendModes.BlendModeEffect>("UI/blendModeEffect").enabled);
+		Run("click UI/Menu/settings", "click " + Set + "music", "click " + Set + "rec");
+		Assert.True(music.GetFloat("volume", out v) && v == 0);
+		Assert.False(Get<Image>(Set + "music/stop").enabled);
+		Assert.Contains("Everyplay.StartRecording", Capture(() => EveryplayCtl.instance.StartRecording()));
 	}
 
 	[Fact]
 	public void EachPopupOpensAndCloses()
 	{
 		const string W = "UI/popwindow/";
-		using (var s = new Session())
-		{
-			// The menu's: shop with its three panels, settings, share.
-			string o = s.Run("click UI/Menu/shop", "show " + W + "pop_shop",
-				"click " + Shop + "shop/powerups", "show " + Shop + "pop_powerups", "click " + Shop + "pop_powerups/back", "show " + Shop + "shop",
-				"click " + Shop + "shop/coins", "show " + Shop + "pop_resources", "click " + Shop + "pop_resources/back",
-				"click " + Shop + "shop/characters", "show " + Shop + "pop_character", "click " + Shop + "pop_character/close", "show " + W + "pop_shop",
-				"click UI/Menu/settings", "show " + W + "pop_set", "click " + W + "pop_set/close", "show " + W + "pop_set",
-				"click UI/Menu/share", "show " + W + "pop_share", "click " + W + "pop_share/close", "show " + W + "pop_share");
-			foreach (string p in new[] { "pop_shop", "pop_shop/pop_powerups", "pop_shop/shop", "pop_shop/pop_resources", "pop_shop/pop_character", "pop_set", "pop_share" })
-				Assert.Contains(W + p + ": active", o);
-			foreach (string p in new[] { "pop_shop", "pop_set", "pop_share" })
-				Assert.Contains(W + p + ": hidden", o);
+		Menu();
+		// The menu's: shop with its three panels, settings, share.
+		string o = Run("click UI/Menu/shop", "show " + W + "pop_shop",
+			"click " + Shop + "shop/powerups", "show " + Shop + "pop_powerups", "click " + Shop + "pop_powerups/back", "show " + Shop + "shop",
+			"click " + Shop + "shop/coins", "show " + Shop + "pop_resources", "click " + Shop + "pop_resources/back",
+			"click " + Shop + "shop/characters", "show " + Shop + "pop_character", "click " + Shop + "pop_character/close", "show " + W + "pop_shop",
+			"click UI/Menu/settings", "show " + W + "pop_set", "click " + W + "pop_set/close", "show " + W + "pop_set",
+			"click UI/Menu/share", "show " + W + "pop_share", "click " + W + "pop_share/close", "show " + W + "pop_share");
+		foreach (string p in new[] { "pop_shop", "pop_shop/pop_powerups", "pop_shop/shop", "pop_shop/pop_resources", "pop_shop/pop_character", "pop_set", "pop_share" })
+			Assert.Contains(W + p + ": active", o);
+		foreach (string p in new[] { "pop_shop", "pop_set", "pop_share" })
+			Assert.Contains(W + p + ": hidden", o);
 
-			// Pause stops time; resume counts down 3, 2, 1 on unscaled time, closes, and time runs again.
-			o = s.Run("click UI/HUD/pause", "show " + W + "pop_pause", "click " + W + "pop_pause/resume", "show " + W + "pop_pause",
-				"wait 1", "show " + W + "pop_resume/number");
-			Assert.Contains(W + "pop_pause: active", o);
-			Assert.Contains(W + "pop_pause: hidden", o);
-			Assert.Contains(W + "pop_resume/number = 2", o);
-			Assert.Equal(0f, Time.timeScale);
-			o = s.Run("wait 5.5", "show " + W + "pop_resume");
-			Assert.Contains(W + "pop_resume: hidden", o);
-			Assert.Equal(1f, Time.timeScale);
+		// Pause stops time; resume counts down 3, 2, 1 on unscaled time, closes, and time runs again.
+		o = Run("click UI/HUD/pause", "show " + W + "pop_pause", "click " + W + "pop_pause/resume", "show " + W + "pop_pause",
+			"wait 1", "show " + W + "pop_resume/number");
+		Assert.Contains(W + "pop_pause: active", o);
+		Assert.Contains(W + "pop_pause: hidden", o);
+		Assert.Contains(W + "pop_resume/number = 2", o);
+		Assert.Equal(0f, Time.timeScale);
+		o = Run("wait 5.5", "show " + W + "pop_resume");
+		Assert.Contains(W + "pop_resume: hidden", o);
+		Assert.Equal(1f, Time.timeScale);
 
-			// The prize wheel, as its menu button opens it (the button shows once network time is known).
-			GameCtl.instance.UiCtl.onClick_Show_pop_SpinWheel();
-			o = s.Run("show " + W + "pop_SpinWheel", "click " + W + "pop_SpinWheel/close", "show " + W + "pop_SpinWheel");
-			Assert.Contains(W + "pop_SpinWheel: active", o);
-			Assert.Contains(W + "pop_SpinWheel: hidden", o);
+		// The prize wheel, as its menu button opens it (the button shows once network time is known).
+		GameCtl.instance.UiCtl.onClick_Show_pop_SpinWheel();
+		o = Run("show " + W + "pop_SpinWheel", "click " + W + "pop_SpinWheel/close", "show " + W + "pop_SpinWheel");
+		Assert.Contains(W + "pop_SpinWheel: active", o);
+		Assert.Contains(W + "pop_SpinWheel: hidden", o);
 
-			// Level-up and its share prompt, as the player level opens them after a run, each with its callback.
-			bool levelUpClosed = false, promptClosed = false;
-			GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate.callback_Animator_Complete_backwards = () => levelUpClosed = true;
-			GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate.onShowPop(false);
-			o = s.Run("show " + W + "pop_playerUpdate", "click " + W + "pop_playerUpdate/ok", "show " + W + "pop_playerUpdate");
-			Assert.Contains(W + "pop_playerUpdate: active", o);
-			Assert.Contains(W + "pop_playerUpdate: hidden", o);
-			GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate_share.callbackcomplete = () => promptClosed = true;
-			GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate_share.onShowPop(false);
-			o = s.Run("show " + W + "pop_playerUpdate_share", "click " + W + "pop_playerUpdate_share/no", "show " + W + "pop_playerUpdate_share");
-			Assert.Contains(W + "pop_playerUpdate_share: active", o);
-			Assert.Contains(W + "pop_playerUpdate_share: hidden", o);
-			Assert.True(levelUpClosed && promptClosed);
+		// Level-up and its share prompt, as the player level opens them after a run, each with its callback.
+		bool levelUpClosed = false, promptClosed = false;
+		GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate.callback_Animator_Complete_backwards = () => levelUpClosed = true;
+		GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate.onShowPop(false);
+		o = Run("show " + W + "pop_playerUpdate", "click " + W + "pop_playerUpdate/ok", "show " + W + "pop_playerUpdate");
+		Assert.Contains(W + "pop_playerUpdate: active", o);
+		Assert.Contains(W + "pop_playerUpdate: hidden", o);
+		GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate_share.callbackcomplete = () => promptClosed = true;
+		GameCtl.instance.GetComponent<UIPlayerLevel>().pop_playerUpdate_share.onShowPop(false);
+		o = Run("show " + W + "pop_playerUpdate_share", "click " + W + "pop_playerUpdate_share/no", "show " + W + "pop_playerUpdate_share");
+		Assert.Contains(W + "pop_playerUpdate_share: active", o);
+		Assert.Contains(W + "pop_playerUpdate_share: hidden", o);
+		Assert.True(levelUpClosed && promptClosed);
 
-			// The revive panel, as a death opens it; home closes it.
-			GameCtl.instance.onPop_relife();
-			o = s.Run("show " + W + "pop_relife", "show " + W + "pop_relife/content/relife/value", "click " + W + "pop_relife/content/home", "wait 0.5", "show " + W + "pop_relife");
-			Assert.Contains(W + "pop_relife: active", o);
-			Assert.Contains(W + "pop_relife/content/relife/value = 300", o);
-			Assert.Contains(W + "pop_relife: hidden", o);
-		}
+		// The revive panel, as a death opens it; home closes it.
+		GameCtl.instance.onPop_relife();
+		o = Run("show " + W + "pop_relife", "show " + W + "pop_relife/content/relife/value", "click " + W + "pop_relife/content/home", "wait 0.5", "show " + W + "pop_relife");
+		Assert.Contains(W + "pop_relife: active", o);
+		Assert.Contains(W + "pop_relife/content/relife/value = 300", o);
+		Assert.Contains(W + "pop_relife: hidden", o);
 	}
 }

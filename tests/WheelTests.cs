@@ -19,13 +19,13 @@ public class WheelTests : RunTestBase
 		ItemDataCtl.instance.onToggle("23", false);
 		Service.instance.saveuseritemdata();
 		Program.Boot();
-		Do("tap", "wait 2");
+		Menu();
 	}
 
 	[Fact]
 	public void Job8_FreeSpinThenCoinsThenTheCoinPanel_ThePrizeIsGrantedSavedAndShown()
 	{
-		Do("tap", "wait 2");
+		Menu();
 		Assert.False(Shown("UI/Menu/wheel"));
 		TutorialDone();
 		Assert.True(Shown("UI/Menu/wheel"));
@@ -72,7 +72,7 @@ public class WheelTests : RunTestBase
 	[Fact]
 	public void AnOwnedOrLockedCharacterPrizeIsDrawnAgain()
 	{
-		Do("tap", "wait 2");
+		Menu();
 		var draw = typeof(Pop_SpinWheel).GetMethod("getWheelOut", BindingFlags.Instance | BindingFlags.NonPublic);
 		Pop_SpinWheel pop = Build.Find("UI/popwindow/pop_SpinWheel").GetComponent<Pop_SpinWheel>();
 		WheelOut_struct[] outs =
