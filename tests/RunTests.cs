@@ -9,6 +9,26 @@ using Xunit;
 public class RunTests : RunTestBase
 {
 	[Fact]
+	public void LevelOrder_StagesZeroAndOneOneLevelEach_StageTwoShuffledWithoutRepeats_ThenWrapping()
+	{
+		var order = new LevelData();
+		order.onLevelReset();
+		Assert.StartsWith("level_0_", order.getLevel_name());
+		order.onLevelPases();
+		Assert.StartsWith("level_1_", order.getLevel_name());
+		var stageTwo = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < 24; i++)
+		{
+			order.onLevelPases();
+			stageTwo.Add(order.getLevel_name());
+		}
+		Assert.All(stageTwo, n => Assert.StartsWith("level_2_", n));
+		Assert.Equal(24, new System.Collections.Generic.HashSet<string>(stageTwo).Count);
+		order.onLevelPases();
+		Assert.Equal(stageTwo[0], order.getLevel_name());
+	}
+
+	[Fact]
 	public void SlideStopsHalfATileBeforeTheWall()
 	{
 		var wall = new GameObject("wall");
