@@ -151,7 +151,7 @@ namespace Example
 		static void Touch(Action raise)
 		{
 			try { raise(); }
-			catch (Exception ex) { Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
+			catch (Exception ex) { EngineHost.LogException(ex); }
 		}
 
 		static void Click(string path)
@@ -165,7 +165,7 @@ namespace Example
 			else
 			{
 				try { b.onClick.Invoke(); }
-				catch (Exception ex) { Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
+				catch (Exception ex) { EngineHost.LogException(ex); }
 			}
 		}
 

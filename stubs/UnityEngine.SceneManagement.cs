@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
 		internal static Scene Named(string name) { return new Scene { nameField = name }; }
 
 		public string name { get { return nameField; } }
-		public bool IsValid() { return nameField != null; }
 
 		public GameObject[] GetRootGameObjects()
 		{

@@ -473,10 +473,8 @@ namespace UnityEngine
 		static float fixedAccumulator;
 
 		/// <summary>While true, new GameObjects are assets (prefabs): in no scene, never updated.</summary>
-		public static bool CreatingAssets;
+		internal static bool CreatingAssets;
 		internal static Scene TargetScene = Scene.Named("main");
-
-		public static int FrameCount { get; private set; }
 
 		internal static int NextSerial() { return ++serial; }
 
@@ -675,7 +673,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void LogException(Exception ex)
+		/// <summary>Logs an exception from a script as the engine does, and the game goes on.</summary>
+		public static void LogException(Exception ex)
 		{
 			Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace);
 		}
@@ -763,7 +762,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame of the player loop: a fixed 1/60 s step times timeScale.</summary>
 		public static void Frame()
 		{
-			FrameCount++;
 			Time.deltaTimeField = Time.frameStep * Time.timeScale;
 			Time.timeField += Time.deltaTimeField;
 			Time.unscaledTimeField += Time.frameStep;
