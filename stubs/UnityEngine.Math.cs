@@ -79,28 +79,12 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        // A critically damped spring towards target over Time.deltaTime (see Mathf.SmoothDamp).
+        // A critically damped spring towards target over Time.deltaTime, each axis as Mathf.SmoothDamp.
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            float dt = Time.deltaTime;
-            if (dt <= 0f) return current;
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * dt;
-            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-            Vector3 offset = current - target;
-            Vector3 temp = (currentVelocity + omega * offset) * dt;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            Vector3 result = target + (offset + temp) * decay;
-            // Never overshoot: once the target is passed, stop on it.
-            Vector3 before = target - current;
-            Vector3 after = result - target;
-            if (before.x * after.x + before.y * after.y + before.z * after.z > 0f)
-            {
-                result = target;
-                currentVelocity = Vector3.zero;
-            }
-            return result;
+            return new Vector3(Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime),
+                Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime),
+                Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
