@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Example;
 using TORVARIO;
 using UnityEngine;
