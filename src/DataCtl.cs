@@ -266,6 +266,7 @@ namespace TORVARIO
 						int coin = getIditemLevel_coin (iditem);
 						if (ItemDataCtl.instance.onNeedItems ("101", coin)) {
 								onUpgrade_equipuserdata (iditem);
+								Service.instance.saveuseritemdata ();
 									isNoCoin = false;
 								return true;
 						} else {

@@ -41,12 +41,15 @@ public class DataRulesTests : IDisposable
 		Assert.Equal(0, Item("101").current_num_user);
 		data.Add_Coin(500);
 		Assert.True(data.onBuy("2001"));
+		bool isNoCoin;
+		Assert.True(data.onUpgrade("2031", out isNoCoin));
 		string user = SaveGameSystem.getRecordID_user();
 
 		Restart();
 		Assert.Equal(user, SaveGameSystem.getRecordID_user());
-		Assert.Equal(400, Item("101").current_num_user);
+		Assert.Equal(200, Item("101").current_num_user);
 		Assert.Equal(1, Item("2001").current_num_user);
+		Assert.Equal(2, new DataCtl().getIditemLevel("2031"));
 	}
 
 	[Fact]
