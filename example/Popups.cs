@@ -278,10 +278,14 @@ namespace Example
 			Pop_resume p = win.AddComponent<Pop_resume>();
 			p.modelWindow = mw;
 			p.Animator_UI = Example.Build.Animator(win, true);
-			// The count: 3, 2, 1 a second apart; at its end the tick stops and the clip's last event
-			// closes the popup (played backwards), which lets time run again.
-			p.Animator_UI.AddState("pop_resume", 3f, false, "speed")
+			// The opening passes to the count while playResume is true: 3, 2, 1 a second apart; at its end the
+			// tick stops and the count's last event closes the popup (the opening played backwards, with
+			// playResume false so it does not pass on again), which lets time run again.
+			p.Animator_UI.AddState("pop_resume", OpenClip, false, "speed")
 				.Event(0f, "Animator_Complete_backwards")
+				.Then("count", "playResume");
+			p.Animator_UI.SetBool("playResume", true);
+			p.Animator_UI.AddState("count", 3f, false, "speed")
 				.Event(0f, "Animator_count", "3")
 				.Event(1f / 3f, "Animator_count", "2")
 				.Event(2f / 3f, "Animator_count", "1")

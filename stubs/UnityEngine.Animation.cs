@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Animator. The start declares each animator's states as the clip and
-// controller assets would (length, looping, the float parameter that scales its speed, and events);
+// controller assets would (length, looping, the float parameter that scales its speed, events, and the
+// state it passes to at its end);
 // playback advances with scaled time (or unscaled, per updateMode) and an event calls the named method on
 // the object's scripts when the playhead reaches it in the direction it plays.
 using System;
@@ -29,12 +30,21 @@ namespace UnityEngine
 			public float length = 1f;
 			public bool loop;
 			public string speedParameter;
+			public string next, nextCondition;
 			public readonly List<KeyValuePair<float, KeyValuePair<string, object>>> events = new List<KeyValuePair<float, KeyValuePair<string, object>>>();
 
 			/// <summary>Adds an event at a normalized time that calls method (with arg when given).</summary>
 			public State Event(float normalizedTime, string method, object arg = null)
 			{
 				events.Add(new KeyValuePair<float, KeyValuePair<string, object>>(normalizedTime, new KeyValuePair<string, object>(method, arg)));
+				return this;
+			}
+
+			/// <summary>At its end, played forward, passes to state while the bool parameter is true.</summary>
+			public State Then(string state, string boolParameter)
+			{
+				next = state;
+				nextCondition = boolParameter;
 				return this;
 			}
 		}
@@ -133,6 +143,9 @@ namespace UnityEngine
 					gameObject.SendMessageInternal(e.Value.Key, e.Value.Value);
 			}
 			if (s.loop && current == s && (time >= 1f || time < 0f)) time -= (float)Math.Floor(time);
+			bool pass;
+			if (s.next != null && current == s && rate > 0f && time >= 1f && bools.TryGetValue(s.nextCondition, out pass) && pass)
+				Play(s.next, -1, 0f);
 		}
 
 		static bool Crosses(float prev, float next, float at, bool first, bool loop)

@@ -183,7 +183,7 @@ public class PopupTests : RunTestBase
 
 		// Pause stops time; resume counts down 3, 2, 1 on unscaled time, closes, and time runs again.
 		o = Run("click UI/HUD/pause", "show " + W + "pop_pause", "click " + W + "pop_pause/resume", "show " + W + "pop_pause",
-			"wait 1", "show " + W + "pop_resume/number");
+			"wait 1.5", "show " + W + "pop_resume/number");
 		Assert.Contains(W + "pop_pause: active", o);
 		Assert.Contains(W + "pop_pause: hidden", o);
 		Assert.Contains(W + "pop_resume/number = 2", o);

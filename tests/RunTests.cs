@@ -151,10 +151,19 @@ public class RunTests : RunTestBase
 		Vector2 pos = PlayerPos;
 		Do("wait 2", "click UI/popwindow/pop_pause/resume", "wait 0.5");
 		Assert.True(Shown("UI/popwindow/pop_resume"));
-		Assert.Contains(TextOf("UI/popwindow/pop_resume/number"), new[] { "3", "2", "1" });
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(pos, PlayerPos);
-		Do("wait 6");
+		// The count shows 3, 2 and 1 once each; within 2 s of its end the popup is closed and time runs.
+		var counted = new System.Collections.Generic.List<string>();
+		string last = null;
+		for (int i = 0; i < 16; i++, Do("wait 0.25"))
+		{
+			string n = TextOf("UI/popwindow/pop_resume/number");
+			if (n != last && n != "") counted.Add(n);
+			last = n;
+		}
+		Assert.Equal(new[] { "3", "2", "1" }, counted);
+		Assert.False(Shown("UI/popwindow/pop_resume"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Game.UI_Use_Prop_freeze_2011.isPasue);
 
