@@ -866,7 +866,7 @@ namespace TORVARIO
 					break;
 				case Direction_move.Org:
 					_levelOb.transform.position = new Vector3(PREVLevelOb.transform.position.x, y - lenth);
-					nextlevelDownAdddis = (int)(lenth * nextlevelposrate) + y;
+					nextlevelDownAdddis = y - (int)(lenth * nextlevelposrate);
 					break;
 				}
 				Action callback = () =>

@@ -231,13 +231,13 @@ namespace TORVARIO
                 Color temcolor = subcolor * (i + 1) / addcount + starcolor;
 
                 // The offset is counted from the original last tile, so the first copy (i = 0)
-                // sits at the same spot as that tile.
-                GameObject obb = Instantiate(lastChild_0.gameObject, lastChild_0.position + addv3 * i, lastChild_0.rotation) as GameObject;
+                // sits one step past that tile.
+                GameObject obb = Instantiate(lastChild_0.gameObject, lastChild_0.position + addv3 * (i + 1), lastChild_0.rotation) as GameObject;
                 obb.name = lastChild_0.name;
                 obb.transform.parent = autowall_0;
                 obb.transform.GetChild(0).GetChild(0).GetComponent<Prop_autowall>().maincolor = temcolor;
 
-                GameObject ob = Instantiate(lastChild_1.gameObject, lastChild_1.position + addv3 * i, lastChild_1.rotation) as GameObject;
+                GameObject ob = Instantiate(lastChild_1.gameObject, lastChild_1.position + addv3 * (i + 1), lastChild_1.rotation) as GameObject;
                 ob.name = lastChild_1.name;
                 ob.transform.parent = autowall_1;
                 ob.transform.GetChild(0).GetChild(0).GetComponent<Prop_autowall>().maincolor = temcolor;

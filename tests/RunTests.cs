@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using Example;
 using TORVARIO;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -71,6 +73,9 @@ public class RunTests : RunTestBase
 		Assert.False(Player.isLevelNextMoveing);
 		Assert.Equal(At(8, 9), PlayerPos);
 		Assert.Null(GameObject.Find(first));
+		// The wall strips grown toward the previous level hold no tile twice.
+		Transform strip = Level.FindChild("autowall_BL");
+		Assert.Equal(strip.childCount, strip.Cast<Transform>().Select(t => t.position.y).Distinct().Count());
 	}
 
 	[Fact]
@@ -463,6 +468,22 @@ public class PropLayoutTests : RunTestBase
 		Assert.Equal(At(9, 14).y - 48, Physics2D.Raycast(At(9, 16), Vector2.down, Mathf.Infinity, mask).point.y);
 		Do("swipe down", "wait 1");
 		Assert.Equal(At(4, 14), PlayerPos);
+	}
+
+	[Fact]
+	public void ALevelLeftDownwardLiesBelow_ItsWallGrowsUpOnlyToTheCameraPoint()
+	{
+		GameObject first = Level.gameObject;
+		float exit = Level.TransformPoint(Levels.Cell(8, 0)).y;
+		EngineHost.Build(() => Tile("Prop_levelpass", 8, 0).AddComponent<Prop_levelpass>());
+		Stand(8, 1);
+		Do("swipe down", "wait 1.5");
+		Assert.NotSame(first, Game.currentLevelOb);
+		// The next level's own exit lies in the way down; without it the player stays in that level.
+		GameObject.Destroy(Level.FindChild("Prop_levelpass").gameObject);
+		Do("wait 6");
+		Transform strip = Level.FindChild("autowall_TL");
+		Assert.InRange(strip.GetChild(strip.childCount - 1).position.y, Level.position.y, exit);
 	}
 
 	[Fact]
