@@ -183,7 +183,7 @@ namespace TORVARIO
 		public void onClick_Relife()
 		{
 			// Blocks double taps until the hide finishes. The flag is cleared in
-			// onComplete_backwards, or below when the purchase fails.
+			// onComplete_backwards, below when the purchase fails, or when an ad fails.
 			if(isClick)
 				return;
 			isClick=true;
@@ -249,6 +249,7 @@ namespace TORVARIO
 					onShowPop(true);
 				}else{
 					button_ads.interactable=false;
+					isClick=false;
 				} 
 			});
 		}

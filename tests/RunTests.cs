@@ -131,6 +131,11 @@ public class RunTests : RunTestBase
 		Play();
 		Give("101", 3300);
 		DieOnHazard();
+		// A failed ad disables its button and leaves the revive for coins open.
+		Advertisement.TestShowResult = ShowResult.Failed;
+		try { Do("click UI/popwindow/pop_relife/content/ads", "wait 1"); }
+		finally { Advertisement.TestShowResult = ShowResult.Finished; }
+		Assert.False(Build.Find("UI/popwindow/pop_relife/content/ads").GetComponent<Button>().interactable);
 		foreach (int price in new[] { 300, 1000, 2000 })
 		{
 			Assert.Equal(price.ToString(), TextOf("UI/popwindow/pop_relife/content/relife/value"));
