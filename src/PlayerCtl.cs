@@ -167,8 +167,9 @@ namespace TORVARIO
         void OnDestroy()
         { 
             // EasyTouch events are static and would keep calling into this destroyed component
-            // unless removed.
+            // unless removed, the tutorial's handlers included.
             EasyTouch_stop();
+            EasyTouch_Tutorial_stop();
             EventManager.StopListening(LevelEvent.LEVEL_BEGIN, onLevelBegin);
             EventManager.StopListening(LevelEvent.LEVEL_BEGIN_CHILD, onLevelBegin);
             // A new delegate for the same method compares equal, so this removes the listener

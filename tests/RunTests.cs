@@ -292,6 +292,15 @@ public class RunTests : RunTestBase
 		Do("swipe up", "wait 1.5");
 		Assert.Equal(At(14, 18), PlayerPos);
 	}
+
+	[Fact]
+	public void GoingHomeDuringTheTutorialLeavesNoTouchHandlerOnThePlayer()
+	{
+		Play(tutorial: true);
+		Do("click UI/HUD/pause", "wait 1", "click UI/popwindow/pop_pause/home", "wait 3");
+		Assert.True(Game.player == null);
+		Assert.DoesNotContain("Exception", Run("swipe up", "wait 1", "doubletap", "wait 1"));
+	}
 }
 
 /// <summary>The props the placeholder level leaves out, each in a small layout of its own built into the
