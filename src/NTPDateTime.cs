@@ -237,8 +237,11 @@ public class NTPDateTime :MonoBehaviour {
 	{
 
 		while (threadRunning) {
-
-
+			// Every request failed and the thread has ended: the time stays unknown, so no
+			// NTPCOMPLETE is sent.
+			if (!thread.IsAlive && threadRunning) {
+				yield break;
+			}
 			yield return null;
 		}
 
