@@ -22,6 +22,7 @@ namespace TORVARIO
 		void OnDestroy()
 		{
 			EventManager.StopListening(LevelEvent.NTPCOMPLETE,onNtpComplete);
+			EventManager.StopListening(LevelEvent.TutorialComplete,onTutorialComplete);
 		}
 		
 		void onNtpComplete()
