@@ -80,8 +80,9 @@ namespace TORVARIO
         {
             _isStart = true;
 
-            // Calling onStart while a loop is running starts a second coroutine, and t then moves
-            // twice per tick.
+            // A loop still running, or still waiting after onStop, is stopped first, so only one
+            // loop moves t.
+            StopAllCoroutines();
             StartCoroutine(onChangeColor());
         }
 

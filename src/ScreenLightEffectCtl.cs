@@ -38,6 +38,9 @@ namespace TORVARIO
 				textanimator.Play("idle");
 			}
 
+			// A fade still running is stopped, and the new one starts from the beginning.
+			StopAllCoroutines();
+			t = 0;
 			StartCoroutine(onLighting(startColor));
 		}
 

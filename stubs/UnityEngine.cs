@@ -222,6 +222,8 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine(this, routine);
 		}
 
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
+
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -708,6 +710,8 @@ namespace UnityEngine
 			Advance(co);
 			return co;
 		}
+
+		internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(co => co.owner == owner); }
 
 		static void Advance(Coroutine co)
 		{
