@@ -101,7 +101,8 @@ namespace TORVARIO
 				public bool changeCurrent_num_PVE (int value)
 				{
 						int currentValue = value + _current_num_PVE;
-						if (currentValue < 0) {
+						// Neither count changes when the saved count cannot cover the change.
+						if (currentValue < 0 || value + current_num_user < 0) {
 								
 								return false;
 						}
