@@ -23,6 +23,7 @@ namespace TORVARIO
 
 
 		protected NoServerFoundException(SerializationInfo info, StreamingContext context) 
+			: base(info, context)
 		{ 
 		
 		
