@@ -27,6 +27,12 @@ namespace TORVARIO
             IOSSocialManager.OnFacebookPostResult += HandleOnFacebookPostResult;
         }
 
+        void OnDestroy()
+        {
+            IOSSocialManager.OnTwitterPostResult -= HandleOnTwitterPostResult;
+            IOSSocialManager.OnFacebookPostResult -= HandleOnFacebookPostResult;
+        }
+
         void HandleOnTwitterPostResult(ISN_Result res)
         {
             // Success shows nothing; only a failed post gets a popup.
