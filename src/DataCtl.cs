@@ -301,7 +301,7 @@ namespace TORVARIO
 						if (iditem == "2011") {
 								coin = (int)(coin * 1.5f);
 						} else if (iditem == "2041") {
-								coin = (int)(coin * 2);
+								coin = coin * 2;
 						}
 						return coin;
 				}

@@ -684,7 +684,7 @@ namespace TORVARIO
 			string iditem = dataCtl.getIditem_currentCharacter();
 			JToken jToken = service.item[iditem];
 			GameObject gameObject_temp = (GameObject)Resources.Load(jToken["resPath"].ToString(), typeof(GameObject));
-			player = (GameObject)(Instantiate(gameObject_temp, Vector3.zero, Quaternion.identity) as GameObject);
+			player = Instantiate(gameObject_temp, Vector3.zero, Quaternion.identity) as GameObject;
 			player.transform.position = new Vector3(0f, -10000f);
 			playerCtl = player.GetComponent<PlayerCtl>();
 		}

@@ -61,7 +61,7 @@ public class NTPDateTime :MonoBehaviour {
 
 
 	private void init(){
-		System.Random random = new System.Random ((int)System.DateTime.Now.Millisecond);
+		System.Random random = new System.Random (System.DateTime.Now.Millisecond);
 		lastSrv = (uint)random.Next (0, NTPDateTime.srvs.Length);
 		SyncDate ();
 		StartCoroutine(WaitForRequest());

@@ -19,8 +19,8 @@ namespace TORVARIO
 		/// </summary>
 		public void onPlayerTrigger(){
 
-			// The bool cast skips the call when the roller is unset or already destroyed.
-			if((bool)prop_roller){
+			// The check skips the call when the roller is unset or already destroyed.
+			if(prop_roller){
 				prop_roller.onAction();
 			}
 

@@ -69,7 +69,7 @@ namespace TORVARIO
 				// into tiles. For example, 250 units with a tile size of 64 gives 3 clones.
 				int p = (int)(transform.position.x - hitinfo.point.x);
 				
-				int toPos = (int)(p/Options.TileSize);
+				int toPos = p/Options.TileSize;
 
 				StartCoroutine(onClone(direction,toPos,true));
 
@@ -79,7 +79,7 @@ namespace TORVARIO
 				hitinfo = Physics2D.Raycast(transform.position,Vector2.right,float.PositiveInfinity,mask);
 				p = (int)(hitinfo.point.x - transform.position.x);
 				
-				toPos = (int)(p/Options.TileSize);
+				toPos = p/Options.TileSize;
 				
 				StartCoroutine(onClone(direction,toPos,false));
 				
@@ -88,7 +88,7 @@ namespace TORVARIO
 				RaycastHit2D hitinfo = Physics2D.Raycast(transform.position,Vector2.up,float.PositiveInfinity,mask);
 				int p = (int)(transform.position.y - hitinfo.point.y);
 				
-				int toPos = (int)(p/Options.TileSize);
+				int toPos = p/Options.TileSize;
 				
 				StartCoroutine(onClone(direction,toPos,true));
 
@@ -96,7 +96,7 @@ namespace TORVARIO
 				hitinfo = Physics2D.Raycast(transform.position,Vector2.down,float.PositiveInfinity,mask);
 				p = (int)(hitinfo.point.y - transform.position.y);
 				
-				toPos = (int)(p/Options.TileSize);
+				toPos = p/Options.TileSize;
 				
 				StartCoroutine(onClone(direction,toPos,false));
 			}
