@@ -585,10 +585,10 @@ namespace TORVARIO
 		{
 			// The previous level is deactivated before Destroy so it stops interacting at once;
 			// Destroy only takes effect at the end of the frame.
-			if ((PREVLevelOb != null))
+			if (PREVLevelOb != null)
 			{
 				PREVLevelOb.SetActive(false);
-				Destroy(PREVLevelOb.gameObject);
+				Destroy(PREVLevelOb);
 				PREVLevelOb = null;
 			}
 			// This must run after currentLevelOb is set, since the level name keys the colour

@@ -245,17 +245,17 @@ namespace TORVARIO
                         }
                     }
 
-                    (image).color = GameCtl.instance.animationColor_enemy;
+                    image.color = GameCtl.instance.animationColor_enemy;
                 }
                 else
                 {
                     if (GameCtl.instance.getIsFreeze())
                     {
-                        (image).color = GameCtl.instance.maincolor_enemy_org;
+                        image.color = GameCtl.instance.maincolor_enemy_org;
                     }
                     else
                     {
-                        (image).color = GameCtl.instance.animationColor_enemy;
+                        image.color = GameCtl.instance.animationColor_enemy;
                     }
 
                 }

@@ -597,7 +597,7 @@ namespace TORVARIO
 
             // MoveTowards lands exactly on the target, so exact equality ends the loop. Outside
             // the tutorial Update keeps this target, because onKill cleared isBeginPlay.
-            while (((Vector2)transform.position) != moveTgtV2)
+            while ((Vector2)transform.position != moveTgtV2)
             {
                 yield return null;
 

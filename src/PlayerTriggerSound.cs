@@ -151,7 +151,7 @@ namespace TORVARIO
 
             lastAudioSource = dict_player[transformName];
 
-            (lastAudioSource).Play();
+            lastAudioSource.Play();
         }
 
         public void onPlaySound_player_shield()

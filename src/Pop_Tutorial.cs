@@ -30,7 +30,7 @@ namespace TORVARIO
         public void onBegin()
         {
             GetComponent<Image>().enabled = true;
-            (background).enabled = true;
+            background.enabled = true;
             modelWindow.OnTrigger(true);
             currentStep = 0;
             // Step 0 waits 2 seconds, the others 0.5, giving the window time to open.
@@ -74,7 +74,7 @@ namespace TORVARIO
             }
             else if (currentStep == 7)
             {
-                (background).enabled = true;
+                background.enabled = true;
                 yield return new WaitForSeconds(0.5f);
                 anmiator.Play("pop_Tutorial_DoubleTap");
                 isLimitDoubleTap = false;
@@ -82,7 +82,7 @@ namespace TORVARIO
             }
             else
             {
-                (background).enabled = false;
+                background.enabled = false;
                 isLimitDoubleTap = true;
                 // Steps 4 to 6 hide the backdrop and allow any swipe with no hand hint.
                 Direction_move_Tutorial = Direction_move.ANY;

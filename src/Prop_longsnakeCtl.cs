@@ -20,7 +20,7 @@ namespace TORVARIO
                 return;
             }
             // Requires a grandparent that has a Renderer.
-            transform.parent.transform.parent.GetComponent<Renderer>().enabled = false;
+            transform.parent.parent.GetComponent<Renderer>().enabled = false;
             StartCoroutine(onPlaySound());
         }
         IEnumerator onPlaySound()

@@ -27,7 +27,7 @@ namespace TORVARIO
 		public void onAction(){
 
 			Destroy(GetComponent<MainColor>());
-			gameObject.transform.gameObject.AddComponent<AnimationColor_enemy>();
+			gameObject.AddComponent<AnimationColor_enemy>();
 
 			this.GetComponent<Animator>().Play("move");
 			isAction = true;

@@ -72,7 +72,7 @@ namespace TORVARIO
 		}
 
 		void destoty(){
-			GameObject ob = Instantiate(prop_snakeArrowEffect,transform.position,transform.rotation)as GameObject;
+			Instantiate(prop_snakeArrowEffect,transform.position,transform.rotation);
 			Destroy(this.gameObject);
 		}
 

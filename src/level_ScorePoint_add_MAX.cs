@@ -11,7 +11,7 @@ namespace TORVARIO{
 		void Start () {
 
 			JToken temp =Service.instance.item  ["113"]["levels"];
-			GetComponent<Text> ().text = temp[((JObject)temp).Count.ToString()]["value"].ToString().ToString ();
+			GetComponent<Text> ().text = temp[((JObject)temp).Count.ToString()]["value"].ToString ();
 		
 		}
 

@@ -94,7 +94,7 @@ namespace TORVARIO
                         transform.position = Vector2.MoveTowards(transform.position, endPos, movespeed * 0.015f);
                         // The 0.5 tolerance is below the step size, so MoveTowards lands exactly
                         // on the end point before the turn.
-                        if ((((Vector2)transform.position - endPos).magnitude < 0.5f))
+                        if (((Vector2)transform.position - endPos).magnitude < 0.5f)
                         {
                             isBeginToEnd = false;
                             yield return new WaitForSeconds(1f);
@@ -103,7 +103,7 @@ namespace TORVARIO
                     else
                     {
                         transform.position = Vector2.MoveTowards(transform.position, beginPos, movespeed * 0.015f);
-                        if ((((Vector2)transform.position - beginPos).magnitude < 0.5f))
+                        if (((Vector2)transform.position - beginPos).magnitude < 0.5f)
                         {
                             isBeginToEnd = true;
                             yield return new WaitForSeconds(1f);
