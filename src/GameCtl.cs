@@ -602,20 +602,20 @@ namespace TORVARIO
 			// Coins replace a number of score-point markers equal to the character's "115" rate
 			// times the coin-point count, capped at 50. Example: a 0.2 rate with 80 coin points
 			// gives (int)(0.2 * 50) = 10 coins.
-			int num1 = (int)(coin * Mathf.Min(50, gameObjects_coinpoint.Length));
+			int num_coins = (int)(coin * Mathf.Min(50, gameObjects_coinpoint.Length));
 			Debug.Log(coin);
-			Debug.Log("coin =" + num1);
-			for (int i = 0; i < num1; i++)
+			Debug.Log("coin =" + num_coins);
+			for (int i = 0; i < num_coins; i++)
 			{
 				// Picks can repeat, and an index whose object was destroyed earlier this frame is
-				// still in the array, so fewer than num1 distinct markers may be replaced. An
+				// still in the array, so fewer than num_coins distinct markers may be replaced. An
 				// empty score-point array makes Range(0, 0) return 0 and the index then fails
-				// whenever num1 > 0.
+				// whenever num_coins > 0.
 				GameObject _item = gameObjects[UnityEngine.Random.Range(0, gameObjects.Length)];
-				GameObject _Org = GameObject.Instantiate<GameObject>(gameobject_coin);
-				_Org.name = gameobject_coin.name;
-				_Org.transform.parent = _item.transform.parent;
-				_Org.transform.localPosition = _item.transform.localPosition;
+				GameObject _coin = GameObject.Instantiate<GameObject>(gameobject_coin);
+				_coin.name = gameobject_coin.name;
+				_coin.transform.parent = _item.transform.parent;
+				_coin.transform.localPosition = _item.transform.localPosition;
 				Destroy(_item);
 			}
 			//生成道具
@@ -896,11 +896,11 @@ namespace TORVARIO
 			}
 			else
 			{
-				GameObject gameObject = getPlayerInitPos();
-				Debug.Log(gameObject.transform.position);
+				GameObject playerInitPos = getPlayerInitPos();
+				Debug.Log(playerInitPos.transform.position);
 				// Before play begins, the level is shifted so its init position lands at the
 				// origin row.
-				_levelOb.transform.position = new Vector3(0, -gameObject.transform.position.y - Options.TileSize / 2);
+				_levelOb.transform.position = new Vector3(0, -playerInitPos.transform.position.y - Options.TileSize / 2);
 				initComplete(Direction_move.Top);
 			}
 		}

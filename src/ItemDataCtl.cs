@@ -173,8 +173,8 @@ namespace TORVARIO
 				}
 				internal bool onNeedItems (JToken jToken)
 				{
-						var kk = from x in jToken.Cast<JToken> () select (JObject)x;
-						JObject[] arrconst = kk.ToArray ();
+						var idequips = from x in jToken.Cast<JToken> () select (JObject)x;
+						JObject[] arrconst = idequips.ToArray ();
 						return onNeedItems (arrconst);
 						
 				}

@@ -32,7 +32,7 @@ namespace TORVARIO
 
         SpriteRenderer _renderer;
 
-        bool _isMoving1;
+        bool _isMoving;
 
         bool _isShield;
 
@@ -72,11 +72,11 @@ namespace TORVARIO
         {
             get
             {
-                return _isMoving1;
+                return _isMoving;
             }
             set
             {
-                _isMoving1 = value;
+                _isMoving = value;
             }
         }
 
@@ -1048,14 +1048,14 @@ namespace TORVARIO
         {
             // The material is tinted every frame while the shield object is active, then reset to
             // white.
-            var renderer = GetComponent<SpriteRenderer>().material;
+            var material = GetComponent<SpriteRenderer>().material;
 
             while (shieldOb.activeSelf)
             {
-                renderer.color = gameCtl.animationColorCtl_shield.currentColor;
+                material.color = gameCtl.animationColorCtl_shield.currentColor;
                 yield return null;
             }
-            renderer.color = Color.white;
+            material.color = Color.white;
         }
 
 

@@ -140,9 +140,9 @@ namespace TORVARIO
 		void destory(){
 			Debug.Log(transform.position);
 			isDestroy = true;
-			GameObject va = Instantiate(Prop_bird_destoryEffect,transform.position,Quaternion.identity) as GameObject;
+			GameObject effect = Instantiate(Prop_bird_destoryEffect,transform.position,Quaternion.identity) as GameObject;
 			
-			va.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = GameCtl.instance.maincolor_enemy;
+			effect.transform.GetChild(0).GetComponent<ParticleSystem>().startColor = GameCtl.instance.maincolor_enemy;
 			
 			Destroy(this.gameObject);
 		}
