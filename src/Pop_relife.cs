@@ -25,7 +25,7 @@ namespace TORVARIO
 		/// Remaining revives for this run. It starts at 3, each revive lowers it by one, and at 0
 		/// the panel shows game over. At 3 the layout with the ad button is used.
 		/// </summary>
-		private int _sublifenum=3;
+		private int _sublifenum=Options.lifenum_max;
 
 		public int sublifenum{ get{ return  _sublifenum;}}
 		/// <summary>
@@ -33,7 +33,7 @@ namespace TORVARIO
 		/// </summary>
 		public void reset()
 		{
-			_sublifenum=3;
+			_sublifenum=Options.lifenum_max;
 		}
 		public Text text_relife_value;
 		public Animator image_player;
@@ -55,7 +55,7 @@ namespace TORVARIO
 			// The cost is read once, when the panel opens, for the current count. onbuyRelife
 			// later charges this cached value.
 			currentRelifeCoin = GameCtl.instance.dataCtl.getRelifeValue(_sublifenum);
-			if(!isbuyRemoveAds||(isbuyRemoveAds && _sublifenum<3))
+			if(!isbuyRemoveAds||(isbuyRemoveAds && _sublifenum<Options.lifenum_max))
 			{
 				base.onPlay();
 				if(_sublifenum==0)
@@ -69,7 +69,7 @@ namespace TORVARIO
 				// The ad button's state is fixed when the panel opens, so an ad that becomes ready
 				// later doesn't enable it. A watched ad adds -1 through onItemAdd_ads, balancing
 				// the +1 added here.
-				if(_sublifenum==3)
+				if(_sublifenum==Options.lifenum_max)
 				{
 					if(Ads.isReady()){
 						button_ads.interactable=true;
