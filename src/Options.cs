@@ -7,10 +7,6 @@ namespace TORVARIO
     {
 
 
-        /// <summary>
-        /// Both half and three-quarter sizes are hard-coded (96 / 2 = 48, 96 * 0.75 = 72), so
-        /// change them together with TileSize.
-        /// </summary>
         public static int lifenum_max = 3;
 
         //每4小时一次的轮盘
@@ -27,6 +23,10 @@ namespace TORVARIO
         public static bool isLocal_userdata = true;
 
         public static int TileSize = 96;
+        /// <summary>
+        /// Both half and three-quarter sizes are hard-coded (96 / 2 = 48, 96 * 0.75 = 72), so
+        /// change them together with TileSize.
+        /// </summary>
         public static int TileSize_half = 48;
         public static int TileSize_075 = 72;
         public static int tileX = 32;
