@@ -9,7 +9,7 @@ namespace TORVARIO
 	    protected override void onPlay_backwards()
 	    {
 			base.onPlay_backwards ();
-			// The hide always restarts the "pop_share" state...
+			// The hide always restarts the "pop_set" state at normalized time 1.
 			Animator_UI.Play("pop_set",0,1.0f);
 	    }
 	}
