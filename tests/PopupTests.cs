@@ -8,8 +8,8 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu's popups run from the start with typed commands: jobs 6, 7, 10, 11, 12, and
-/// opening and closing each popup.</summary>
+/// <summary>The menu's popups run from the start with typed commands: the power-up shop, characters,
+/// the store, free coins, settings, and opening and closing each popup.</summary>
 public class PopupTests : RunTestBase
 {
 	const string Shop = "UI/popwindow/pop_shop/";
@@ -25,7 +25,7 @@ public class PopupTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job6_PowerUpShop_BuysShieldsUpgrades_TooFewCoinsOpensCoins_MaxedOnlyFails()
+	public void PowerUpShop_BuysShieldsUpgrades_TooFewCoinsOpensCoins_MaxedOnlyFails()
 	{
 		Menu();
 		Coins(1000);
@@ -60,7 +60,7 @@ public class PopupTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job7_Characters_LockedBuyableOwnedSelected()
+	public void Characters_LockedBuyableOwnedSelected()
 	{
 		Menu();
 		string o = Run("click UI/Menu/shop", "click " + Shop + "shop/characters",
@@ -94,7 +94,7 @@ public class PopupTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job10_Store_UnpaidPurchaseGrantsNothingAndTheBuyingWindowCloses_RestoreAnswers()
+	public void Store_UnpaidPurchaseGrantsNothingAndTheBuyingWindowCloses_RestoreAnswers()
 	{
 		Menu();
 		string o = Run("click UI/Menu/coins", "click " + Shop + "pop_resources/products/coins_301",
@@ -112,7 +112,7 @@ public class PopupTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job11_FreeCoins_AFinishedAdGrants300_AFailedOneHidesTheButton()
+	public void FreeCoins_AFinishedAdGrants300_AFailedOneHidesTheButton()
 	{
 		Menu();
 		try
@@ -134,7 +134,7 @@ public class PopupTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job12_SettingsTogglesFlip_TakeEffect_AndAreSaved()
+	public void SettingsTogglesFlip_TakeEffect_AndAreSaved()
 	{
 		const string Set = "UI/popwindow/pop_set/";
 		Menu();

@@ -46,7 +46,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job2_SwipesSlideToWalls_ADoorScoresTwo_TheExitLoadsTheNextLevel()
+	public void SwipesSlideToWalls_ADoorScoresTwo_TheExitLoadsTheNextLevel()
 	{
 		Play();
 		string first = Game.currentLevelOb.name;
@@ -92,7 +92,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job3_AHazardKills_ReviveByAdThenCoins_ReplayAndHome()
+	public void AHazardKills_ReviveByAdThenCoins_ReplayAndHome()
 	{
 		Play();
 		DieOnHazard();
@@ -152,7 +152,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job4_PauseStopsTime_ResumeCountsDown_ReplayAndHomeFromPause_FocusOffPauses()
+	public void PauseStopsTime_ResumeCountsDown_ReplayAndHomeFromPause_FocusOffPauses()
 	{
 		Play();
 		Do("swipe up", "wait 1", "click UI/HUD/pause", "wait 1");
@@ -192,7 +192,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job5_ShieldAbsorbsAKill_ReminderWithNone_FreezeMagnetAndBoosterRunOut()
+	public void ShieldAbsorbsAKill_ReminderWithNone_FreezeMagnetAndBoosterRunOut()
 	{
 		Play();
 		Give("2001", 1);
@@ -232,7 +232,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job9_HomeAfterARunFillsTheLevelBar_ThenALevelUpPanel()
+	public void HomeAfterARunFillsTheLevelBar_ThenALevelUpPanel()
 	{
 		Image bar = Build.Find("UI/Menu/playerLevel/progressbar").GetComponent<Image>();
 		Play();
@@ -250,7 +250,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job13_ARunIsRecordedWhenRecordingIsOn()
+	public void ARunIsRecordedWhenRecordingIsOn()
 	{
 		Assert.True(ItemDataCtl.instance.getIsToggle("31"));
 		Play();
@@ -265,7 +265,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job14_HomeSubmitsTheScore()
+	public void HomeSubmitsTheScore()
 	{
 		Play();
 		Do("swipe up", "wait 1", "click UI/HUD/pause", "wait 1", "click UI/popwindow/pop_pause/home", "wait 2");
@@ -273,7 +273,7 @@ public class RunTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job15_TheTutorialAcceptsOnlyTheShownMove_ThenPlaysOn()
+	public void TheTutorialAcceptsOnlyTheShownMove_ThenPlaysOn()
 	{
 		Play(tutorial: true);
 		Assert.True(Game.isTutorial);

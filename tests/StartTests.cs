@@ -3,11 +3,11 @@ using TORVARIO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start (Example.Program) run with typed commands: jobs 1, 14 and 16.</summary>
+/// <summary>The start (Example.Program) run with typed commands: the start screen, the leaderboard and the languages.</summary>
 public class StartTests : RunTestBase
 {
 	[Fact]
-	public void Job1_StartScreenThenATapOpensTheMenu_AndASecondStartKeepsProgress()
+	public void StartScreenThenATapOpensTheMenu_AndASecondStartKeepsProgress()
 	{
 		string o = Run("show GameStart", "show UI");
 		Assert.Contains("GameStart: active", o);
@@ -27,13 +27,13 @@ public class StartTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job14_TheLeaderboardButtonAsksGooglePlay()
+	public void TheLeaderboardButtonAsksGooglePlay()
 	{
 		Assert.Contains("GooglePlayManager.ShowLeaderBoardById", Run("tap", "wait 2", "click UI/Menu/leaderboard"));
 	}
 
 	[Fact]
-	public void Job16_EnglishTexts_AndALanguageWithoutAFileFallsBackToEnglish()
+	public void EnglishTexts_AndALanguageWithoutAFileFallsBackToEnglish()
 	{
 		string o = Run("show GameStart/tap", "tap", "wait 2", "show UI/Menu/leaderboard/label");
 		Assert.Contains("GameStart/tap = Tap to start", o);

@@ -3,7 +3,7 @@ using Example;
 using TORVARIO;
 using Xunit;
 
-/// <summary>The prize wheel with network time from the local NTP server (chrony, started by .ci/run): job 8.</summary>
+/// <summary>The prize wheel with network time from the local NTP server (chrony, started by .ci/run).</summary>
 public class WheelTests : RunTestBase
 {
 	const string Wheel = "UI/popwindow/pop_SpinWheel/";
@@ -23,7 +23,7 @@ public class WheelTests : RunTestBase
 	}
 
 	[Fact]
-	public void Job8_FreeSpinThenCoinsThenTheCoinPanel_ThePrizeIsGrantedSavedAndShown()
+	public void FreeSpinThenCoinsThenTheCoinPanel_ThePrizeIsGrantedSavedAndShown()
 	{
 		Menu();
 		Assert.False(Shown("UI/Menu/wheel"));
